@@ -21,7 +21,7 @@ namespace PimsModelLibraryFormsWrapper
 	[Guid("0B997317-7E26-4673-8C71-1F710BA57276")]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComVisible(true)]
-	public class View : INewMG
+	public class View : IView, INewMG
 	{
 		private PimsModelLibraryMainForm m_view;
 
@@ -55,10 +55,10 @@ namespace PimsModelLibraryFormsWrapper
 			return IntPtr.Zero;
 		}
 
-		public void Show()
+		public void Show(bool visible)
 		{
 			if(m_view != null)
-				m_view.Show();
+				m_view.Visible = visible;
 		}
     
 		public bool IsVisible()
